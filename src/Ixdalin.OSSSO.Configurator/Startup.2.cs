@@ -48,7 +48,7 @@ namespace Ixdalin.OSSSO.Configurator
         public virtual void ConfigureServices(IServiceCollection services)
         {
             ConfigureOptions(services);
-            services.AddVersioningForApi();
+            services.AddAdvancedApiVersioning<IApiVersionDescriptionProvider>();
             services.AddMvcForApi();
             services.AddSecurityForApi(ConfiguratorApiOptions.AuthorityUrl);
             services.AddSwaggerForApi(ConfiguratorApiOptions.AuthorityUrl, ConfiguratorApiOptions.Scope);

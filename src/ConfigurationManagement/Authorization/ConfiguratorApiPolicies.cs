@@ -1,4 +1,4 @@
-namespace Ixdalin.OSSSO.Configurator.Authorization
+namespace Ixdalin.OSSSO.Configurator.Security
 {
     internal static class ConfiguratorApiPolicies
     {

@@ -4,7 +4,7 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authentication;
 
-namespace Ixdalin.OSSSO.Configurator.Authorization
+namespace Ixdalin.OSSSO.Configurator.Security
 {
     internal class ClaimsTransformationMock : IClaimsTransformation
     {

@@ -1,4 +1,7 @@
 using Autofac;
+using Ixdalin.OSSSO.Configurator.ApplicationServices;
+using Ixdalin.OSSSO.Configurator.Security;
+using Microsoft.AspNetCore.Authentication;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Ixdalin.OSSSO.Configurator.Infrastructure.AutofacModules
@@ -8,6 +11,12 @@ namespace Ixdalin.OSSSO.Configurator.Infrastructure.AutofacModules
     {
         protected override void Load(ContainerBuilder builder)
         {
+            builder.RegisterType<VersionStoreMock>()
+                .As<IVersionStore, IProductInfoProvider>()
+                .SingleInstance();
+
+            builder.RegisterType<ClaimsTransformationMock>()
+                .As<IClaimsTransformation>();
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace Ixdalin.OSSSO.Configurator.Contracts
+{
+    /// <summary>
+    /// Authorization information.
+    /// </summary>
+    public class AuthorizationInfo
+    {
+    }
+}
