@@ -71,10 +71,10 @@ namespace Ixdalin.Ace.Hosting.Configuration
                 throw new InvalidOperationException("HttpServer:Endpoints names no endpoint.");
             }
 
-            var missing = Endpoints.Where(e => requireCertificates && e.Value.Scheme == "https" && !File.Exists(e.Value.CertificateFile));
-            if (missing.Any())
+            var missing = Endpoints.Keys.FirstOrDefault(key => requireCertificates && Endpoints[key].Scheme == "https" && !File.Exists(Endpoints[key].CertificateFile));
+            if (missing != null)
             {
-                throw new InvalidOperationException($"The https endpoint '{missing.First().Key}' has no certificate file.");
+                throw new InvalidOperationException($"The https endpoint '{missing}' has no certificate file.");
             }
         }
     }
