@@ -25,7 +25,7 @@ namespace AccessManagementSystem
         /// <summary>The first reference of the item to an item that is not there, or null.</summary>
         public string MissingReference(object item)
         {
-            var missing = item switch
+            return item switch
             {
                 Door door => Missing(Sites, "site", door.SiteId),
                 DoorGroup group => Missing(Doors, "door", group.DoorIds),
@@ -38,7 +38,6 @@ namespace AccessManagementSystem
                     }.FirstOrDefault(m => m != null),
                 _ => null,
             };
-            return missing;
         }
 
         private static string Missing<T>(Dictionary<Guid, T> table, string name, params Guid[] ids) => Missing(table, name, ids.AsEnumerable());

@@ -86,15 +86,17 @@ namespace AccessManagementSystem
                     foreach (var element in root.Elements("Door").Where(e => Named(e, errors)))
                     {
                         Guid.TryParse((string)element.Attribute("SiteId"), out var siteId);
-                        doors.Add(new Door { Id = Guid.NewGuid(), Name = (string)element.Attribute("Name"), SiteId = siteId });
-                        _data.Doors[doors.Last().Id] = doors.Last();
+                        var door = new Door { Id = Guid.NewGuid(), Name = (string)element.Attribute("Name"), SiteId = siteId };
+                        doors.Add(door);
+                        _data.Doors[door.Id] = door;
                     }
 
                     foreach (var element in root.Elements("DoorGroup").Where(e => Named(e, errors)))
                     {
                         var doorIds = element.Elements("Door").Where(e => Named(e, errors)).Select(e => DoorId(e, errors)).Where(id => id != null);
-                        doorGroups.Add(new DoorGroup { Id = Guid.NewGuid(), Name = (string)element.Attribute("Name"), DoorIds = doorIds.Select(id => id.Value).ToList() });
-                        _data.DoorGroups[doorGroups.Last().Id] = doorGroups.Last();
+                        var doorGroup = new DoorGroup { Id = Guid.NewGuid(), Name = (string)element.Attribute("Name"), DoorIds = doorIds.Select(id => id.Value).ToList() };
+                        doorGroups.Add(doorGroup);
+                        _data.DoorGroups[doorGroup.Id] = doorGroup;
                     }
                 }
             }
