@@ -1,3 +1,5 @@
+// Stand-in for the Access Management System (AMS): its OSS-SO service's consumers of the get, add, update and
+// delete requests for sites, doors, door groups, schedules, authorizations and updaters.
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,3 +1,4 @@
+// Stand-in for the Access Management System (AMS): the in-memory configuration of its OSS-SO service.
 using System;
 using System.Collections.Generic;
 using System.Linq;

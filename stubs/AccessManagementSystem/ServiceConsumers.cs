@@ -1,3 +1,4 @@
+// Stand-in for the Access Management System (AMS): its OSS-SO service's card lookup, XML import and licence source.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +62,8 @@ namespace AccessManagementSystem
     /// <summary>
     /// Imports doors and door groups from XML:
     /// &lt;Import&gt;&lt;Door Name="..." SiteId="..."/&gt;&lt;DoorGroup Name="..."&gt;&lt;Door Name="..."/&gt;&lt;/DoorGroup&gt;&lt;/Import&gt;.
-    /// A group names its doors, imported or already there. Each fault becomes an import error with its line.
+    /// A group names its doors, imported or already there. A door's SiteId, where given, names a site that is there.
+    /// Each fault becomes an import error with its line.
     /// </summary>
     public class ImportConsumer : IConsumer<IImportRequest>
     {
@@ -85,8 +87,16 @@ namespace AccessManagementSystem
                 {
                     foreach (var element in root.Elements("Door").Where(e => Named(e, errors)))
                     {
-                        Guid.TryParse((string)element.Attribute("SiteId"), out var siteId);
+                        var siteIdText = (string)element.Attribute("SiteId");
+                        var isGuid = Guid.TryParse(siteIdText, out var siteId);
                         var door = new Door { Id = Guid.NewGuid(), Name = (string)element.Attribute("Name"), SiteId = siteId };
+                        var missing = siteIdText == null ? null : isGuid ? _data.MissingReference(door) : $"There is no site with id {siteIdText}.";
+                        if (missing != null)
+                        {
+                            errors.Add(new ImportError { LineNumber = ((IXmlLineInfo)element).LineNumber, Message = missing });
+                            continue;
+                        }
+
                         doors.Add(door);
                         _data.Doors[door.Id] = door;
                     }

@@ -1,3 +1,4 @@
+// Stand-in for the Access Management System (AMS): the base of its OSS-SO service's consumers of one in-memory table.
 using System;
 using System.Collections.Generic;
 using System.Linq;

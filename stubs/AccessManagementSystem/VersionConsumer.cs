@@ -1,3 +1,4 @@
+// Stand-in for the Access Management System (AMS): the version fact that it publishes when versions are asked for.
 using System.Threading.Tasks;
 using Ixdalin.MessageBroker.Contracts.Commands.Versions;
 using Ixdalin.MessageBroker.Contracts.Facts.Versions;

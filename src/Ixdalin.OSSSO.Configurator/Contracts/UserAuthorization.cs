@@ -6,7 +6,7 @@ namespace Ixdalin.OSSSO.Configurator.Contracts
     public class UserAuthorization
     {
         /// <summary>
-        /// Gets or sets the whether the user may use the configurator.
+        /// Gets or sets whether the user may use the configurator.
         /// </summary>
         public bool IsConfiguratorAllowed { get; set; }
     }
