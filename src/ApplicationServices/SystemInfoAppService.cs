@@ -27,7 +27,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
                     ServerName = Environment.MachineName,
                     ProductName = product.Name,
                     ProductVersion = product.ProductVersion,
-                    Build = "4.0.71.52331"
+                    Build = product.Version
                 };
             }
             catch (Exception exception)

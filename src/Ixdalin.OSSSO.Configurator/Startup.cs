@@ -27,7 +27,15 @@ namespace Ixdalin.OSSSO.Configurator.Services
             while (!cancellationToken.IsCancellationRequested)
             {
                 _logger.LogDebug("Requesting versions ...");
-                await _publisher.Publish(new SendVersionCommand(), cancellationToken);
+                try
+                {
+                    await _publisher.Publish(new SendVersionCommand(), cancellationToken);
+                }
+                catch (Exception exception) when (!cancellationToken.IsCancellationRequested)
+                {
+                    _logger.LogWarning(exception, "Error while requesting versions: {ExceptionMessage}", exception.Message);
+                }
+
                 await Task.Delay(TimeSpan.FromMinutes(5), cancellationToken);
             }
         }

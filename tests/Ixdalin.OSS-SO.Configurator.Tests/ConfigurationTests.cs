@@ -48,6 +48,19 @@ namespace Ixdalin.OSSSO.Configurator.Tests
         }
 
         [Fact]
+        public async Task An_update_changes_the_updater_of_the_route_not_the_one_named_in_the_body()
+        {
+            using var client = await _fixture.ClientAsync();
+            var first = await (await client.PostAsJsonAsync("api/updaters", new { name = "first" })).Content.ReadFromJsonAsync<JsonObject>();
+            var second = await (await client.PostAsJsonAsync("api/updaters", new { name = "second" })).Content.ReadFromJsonAsync<JsonObject>();
+
+            await client.PutAsJsonAsync($"api/updaters/{second["id"]}", new { id = first["id"].GetValue<int>(), name = "renamed" });
+
+            Assert.Equal("first", (await client.GetFromJsonAsync<JsonObject>($"api/updaters/{first["id"]}"))["name"].ToString());
+            Assert.Equal("renamed", (await client.GetFromJsonAsync<JsonObject>($"api/updaters/{second["id"]}"))["name"].ToString());
+        }
+
+        [Fact]
         public async Task Reading_an_unknown_id_answers_404()
         {
             using var client = await _fixture.ClientAsync();

@@ -1,12 +1,19 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
 using System.Threading.Tasks;
 using Ixdalin.MessageBroker.Contracts.Enums;
+using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Controllers;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Ixdalin.OSSSO.Configurator.Tests
@@ -53,6 +60,20 @@ namespace Ixdalin.OSSSO.Configurator.Tests
         }
 
         [Fact]
+        public async Task Import_reads_the_whole_file_from_a_stream_that_gives_it_in_parts()
+        {
+            var door = $"Door {Guid.NewGuid():N}";
+            using var stream = new StreamInParts(Encoding.UTF8.GetBytes($"<Import>\n  <Door Name=\"{door}\" />\n</Import>"));
+            var controller = new ImportController(_fixture.Configurator.Services.GetRequiredService<IImportAppService>());
+
+            var response = await controller.Import(new FormFileCollection { new FormFile(stream, 0, stream.Length, "files", "import.xml") }, default);
+
+            var result = Assert.IsType<ImportResult>(Assert.IsType<OkObjectResult>(response).Value);
+            Assert.Empty(result.Errors);
+            Assert.Equal(door, Assert.Single(result.Doors).Name);
+        }
+
+        [Fact]
         public async Task Import_without_a_file_answers_400()
         {
             using var client = await _fixture.ClientAsync();
@@ -72,6 +93,17 @@ namespace Ixdalin.OSSSO.Configurator.Tests
             var licenseValues = await client.GetFromJsonAsync<LicenseValues>("api/license");
 
             Assert.Equal(0, licenseValues.LicensedDoors);
+        }
+
+        private class StreamInParts : MemoryStream
+        {
+            public StreamInParts(byte[] content)
+                : base(content)
+            {
+            }
+
+            public override ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken cancellationToken = default) =>
+                base.ReadAsync(buffer[..Math.Min(buffer.Length, 16)], cancellationToken);
         }
     }
 }

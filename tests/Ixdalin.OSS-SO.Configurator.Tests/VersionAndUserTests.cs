@@ -2,13 +2,16 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http.Json;
+using System.Reflection;
 using System.Threading.Tasks;
 using Ixdalin.MessageBroker.Contracts.Commands.Versions;
 using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Services;
 using MassTransit;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging.Abstractions;
 using Xunit;
 
 namespace Ixdalin.OSSSO.Configurator.Tests
@@ -47,7 +50,7 @@ namespace Ixdalin.OSSSO.Configurator.Tests
             Assert.Equal(Environment.MachineName, systemInfo.ServerName);
             Assert.Equal("Access Management System", systemInfo.ProductName);
             Assert.Equal("5.5", systemInfo.ProductVersion);
-            Assert.Equal("4.0.71.52331", systemInfo.Build);
+            Assert.Equal("5.5.0.0", systemInfo.Build);
         }
 
         [Fact]
@@ -69,6 +72,19 @@ namespace Ixdalin.OSSSO.Configurator.Tests
         }
 
         [Fact]
+        public async Task Version_requests_go_on_after_a_publish_that_fails()
+        {
+            var publisher = DispatchProxy.Create<IPublishEndpoint, UnreachableBroker>();
+            var service = new VersionRequestService(NullLogger<VersionRequestService>.Instance, publisher);
+
+            await service.StartAsync(default);
+            await Task.WhenAny(service.ExecuteTask, Task.Delay(1000));
+
+            Assert.False(service.ExecuteTask.IsCompleted);
+            await service.StopAsync(default);
+        }
+
+        [Fact]
         public async Task Local_development_mode_answers_the_mock_product_and_allows_every_user()
         {
             var (host, url) = await _fixture.StartConfiguratorAsync("--ApiOptions:EnableLocalDevelopment=true");
@@ -86,6 +102,11 @@ namespace Ixdalin.OSSSO.Configurator.Tests
                 await host.StopAsync();
                 host.Dispose();
             }
+        }
+
+        public class UnreachableBroker : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo targetMethod, object[] args) => throw new InvalidOperationException("The broker is unreachable.");
         }
     }
 }

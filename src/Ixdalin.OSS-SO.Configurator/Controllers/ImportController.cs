@@ -71,7 +71,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
         {
             await using Stream fileStream = file.OpenReadStream();
             var buffer = new byte[fileStream.Length];
-            await fileStream.ReadAsync(buffer, cancellationToken);
+            await fileStream.ReadExactlyAsync(buffer, cancellationToken);
             return buffer;
         }
     }

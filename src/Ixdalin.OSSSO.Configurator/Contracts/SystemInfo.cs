@@ -21,7 +21,7 @@ namespace Ixdalin.OSSSO.Configurator.Contracts
         public string ProductVersion { get; set; }
 
         /// <summary>
-        /// Gets or sets the build of the configurator.
+        /// Gets or sets the build of the product.
         /// </summary>
         public string Build { get; set; }
     }

@@ -17,10 +17,9 @@ namespace Ixdalin.OSSSO.Configurator.Configuration
     {
         public static IServiceCollection AddSwaggerForApi(this IServiceCollection services, string authority, string scope)
         {
-            services.AddSwaggerGen(options =>
+            services.AddSwaggerGen();
+            services.AddOptions<SwaggerGenOptions>().Configure<IApiVersionDescriptionProvider>((options, provider) =>
             {
-                var provider = services.BuildServiceProvider().GetRequiredService<IApiVersionDescriptionProvider>();
-
                 foreach (var description in provider.ApiVersionDescriptions)
                 {
                     options.SwaggerDoc(description.GroupName, CreateInfoForApiVersion(description));

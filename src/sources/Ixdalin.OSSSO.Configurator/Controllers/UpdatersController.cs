@@ -38,7 +38,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
         [HttpGet("{updaterId}")]
         [Produces("application/json", Type = typeof(Updater))]
         [SwaggerOperation(
-            OperationId = "Updaters_Get",
+            OperationId = "Updaters_GetById",
             Tags = new[] { "Updaters" })]
         public Task<Updater> GetUpdaterById(int updaterId, CancellationToken cancellationToken)
         {
@@ -65,6 +65,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
             Tags = new[] { "Updaters" })]
         public Task<Updater> UpdateUpdater(int updaterId, [FromBody][Required] Updater updater, CancellationToken cancellationToken)
         {
+            updater.Id = updaterId;
             return _updaterAppService.UpdateUpdaterAsync(updater, cancellationToken);
         }
 
