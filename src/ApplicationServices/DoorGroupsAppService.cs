@@ -49,7 +49,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             return result.Select(x => _mapper.Map<Contracts.DoorGroup>(x)).ToList();
         }
 
-        public async Task<Contracts.DoorGroup> GetDoorGroupBySiteIdAsync(
+        public async Task<Contracts.DoorGroup> GetDoorGroupByIdAsync(
            Guid id,
            CancellationToken cancellationToken)
         {
@@ -77,18 +77,18 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             var mapped = _mapper.Map<DoorGroup>(doorGroup);
             var request = new AddDoorGroupRequest(mapped);
 
-            var (true_response, error_response) = await _addRequestClient.GetResponse<IDoorGroupModifiedResponse, IErrorResponse>(request, cancellationToken);
+            var (successfulResponse, errorResponse) = await _addRequestClient.GetResponse<IDoorGroupModifiedResponse, IErrorResponse>(request, cancellationToken);
 
-            if (error_response.IsCompletedSuccessfully)
+            if (errorResponse.IsCompletedSuccessfully)
             {
-                var transactional_response = await error_response;
+                var error = await errorResponse;
 
-                throw new DomainException(transactional_response.Message);
+                throw new DomainException(error.Message);
             }
             else
             {
-                var transactional_response = await true_response;
-                return _mapper.Map<Contracts.DoorGroup>(transactional_response.Message.DoorGroup);
+                var success = await successfulResponse;
+                return _mapper.Map<Contracts.DoorGroup>(success.Message.DoorGroup);
             }
 
         }
@@ -107,18 +107,18 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             mapped.Id = id;
             var request = new UpdateDoorGroupRequest(mapped);
 
-            var (true_response, error_response) = await _updateRequestClient.GetResponse<IDoorGroupModifiedResponse, IErrorResponse>(request, cancellationToken);
+            var (successfulResponse, errorResponse) = await _updateRequestClient.GetResponse<IDoorGroupModifiedResponse, IErrorResponse>(request, cancellationToken);
 
-            if (error_response.IsCompletedSuccessfully)
+            if (errorResponse.IsCompletedSuccessfully)
             {
-                var transactional_response = await error_response;
+                var error = await errorResponse;
 
-                throw new DomainException(transactional_response.Message);
+                throw new DomainException(error.Message);
             }
             else
             {
-                var transactional_response = await true_response;
-                return _mapper.Map<Contracts.DoorGroup>(transactional_response.Message.DoorGroup);
+                var success = await successfulResponse;
+                return _mapper.Map<Contracts.DoorGroup>(success.Message.DoorGroup);
             }
 
 
@@ -130,18 +130,18 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
         {
             var request = new DeleteDoorGroupRequest(doorGroupId);
 
-            var (true_response, error_response) = await _deleteRequestClient.GetResponse<IDoorGroupModifiedResponse, IErrorResponse>(request, cancellationToken);
+            var (successfulResponse, errorResponse) = await _deleteRequestClient.GetResponse<IDoorGroupModifiedResponse, IErrorResponse>(request, cancellationToken);
 
-            if (error_response.IsCompletedSuccessfully)
+            if (errorResponse.IsCompletedSuccessfully)
             {
-                var transactional_response = await error_response;
+                var error = await errorResponse;
 
-                throw new DomainException(transactional_response.Message);
+                throw new DomainException(error.Message);
             }
             else
             {
-                var transactional_response = await true_response;
-                var doorGroup = _mapper.Map<Contracts.DoorGroup>(transactional_response.Message.DoorGroup);
+                var success = await successfulResponse;
+                var doorGroup = _mapper.Map<Contracts.DoorGroup>(success.Message.DoorGroup);
                 return doorGroup;
             }
 

@@ -51,7 +51,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             return content.Select(x => _mapper.Map<Door>(x)).ToList();
         }
 
-        public async Task<Door> GetDoorBySiteIdAsync(Guid id, CancellationToken cancellationToken)
+        public async Task<Door> GetDoorByIdAsync(Guid id, CancellationToken cancellationToken)
         {
             var responseWithContent = await _getRequestClient.GetResponse<IDoorsResponse>(new DoorsRequest(id), cancellationToken);
 

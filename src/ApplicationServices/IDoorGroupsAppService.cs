@@ -24,7 +24,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
         /// <param name="id">Identifier.</param>
         /// <param name="cancellationToken">Cancellation token.</param>
         /// <returns>The doorGroup.</returns>
-        Task<DoorGroup> GetDoorGroupBySiteIdAsync(Guid id, CancellationToken cancellationToken);
+        Task<DoorGroup> GetDoorGroupByIdAsync(Guid id, CancellationToken cancellationToken);
 
         /// <summary>
         /// Add doorGroup.

@@ -24,7 +24,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
         /// <param name="id">Identifier.</param>
         /// <param name="cancellationToken">Cancellation token.</param>
         /// <returns>The door.</returns>
-        Task<Door> GetDoorBySiteIdAsync(Guid id, CancellationToken cancellationToken);
+        Task<Door> GetDoorByIdAsync(Guid id, CancellationToken cancellationToken);
 
         /// <summary>
         /// Add door.

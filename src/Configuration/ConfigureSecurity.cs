@@ -29,7 +29,7 @@ namespace Ixdalin.OSSSO.Configurator.Configuration
             services.AddAuthorization(options =>
             {
                 // Make sure that all endpoints required an identity
-                var schemas = options.DefaultPolicy.AuthenticationSchemes.ToArray();
+                var schemes = options.DefaultPolicy.AuthenticationSchemes.ToArray();
 
                 options.DefaultPolicy =
                     new AuthorizationPolicyBuilder("Bearer")
@@ -38,7 +38,7 @@ namespace Ixdalin.OSSSO.Configurator.Configuration
 
                 options.AddPolicy("CanUseConfigurator", policy => policy
                     .RequireClaim("http://boschsecurity.com/claims/canviewosssoconfigurator", bool.TrueString)
-                    .AddAuthenticationSchemes(schemas));
+                    .AddAuthenticationSchemes(schemes));
             });
 
             services.AddTransient<IClaimsTransformation, ClaimsTransformation>();

@@ -68,7 +68,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
         [ProducesAttribute("application/json", Type = typeof(DoorGroup))]
         [SwaggerOperation(Tags = new[] { "DoorGroups" }, OperationId = "DoorGroups_GetById")]
         public Task<DoorGroup> GetById(Guid id, CancellationToken cancellationToken)
-            => _doorGroupsAppService.GetDoorGroupBySiteIdAsync(id, cancellationToken);
+            => _doorGroupsAppService.GetDoorGroupByIdAsync(id, cancellationToken);
 
         /// <summary>
         /// Adds a new DoorGroup.

@@ -68,7 +68,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
         [ProducesAttribute("application/json", Type = typeof(Door))]
         [SwaggerOperation(Tags = new[] { "Doors" }, OperationId = "Doors_GetById")]
         public Task<Door> GetById(Guid id, CancellationToken cancellationToken)
-            => _doorsAppService.GetDoorBySiteIdAsync(id, cancellationToken);
+            => _doorsAppService.GetDoorByIdAsync(id, cancellationToken);
 
         /// <summary>
         /// Adds a new Door.

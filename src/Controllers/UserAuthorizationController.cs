@@ -14,11 +14,11 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
     [Authorize]
     public class UserAuthorizationController : ControllerBase
     {
-        private readonly IUserAuthorizationAppService _userAuthorizationProvider;
+        private readonly IUserAuthorizationAppService _userAuthorizationAppService;
 
         public UserAuthorizationController(IUserAuthorizationAppService userAuthorizationAppService)
         {
-            _userAuthorizationProvider = userAuthorizationAppService ?? throw new ArgumentNullException(nameof(userAuthorizationAppService));
+            _userAuthorizationAppService = userAuthorizationAppService ?? throw new ArgumentNullException(nameof(userAuthorizationAppService));
         }
 
         [HttpGet]
@@ -28,7 +28,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
             Tags = new[] { "Authorizations" })]
         public Task<UserAuthorization> Get()
         {
-            return _userAuthorizationProvider.GetUserAuthorizationAsync();
+            return _userAuthorizationAppService.GetUserAuthorizationAsync();
         }
 
     }
