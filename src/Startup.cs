@@ -139,7 +139,7 @@ namespace Ixdalin.OSSSO.Configurator
 
             ConfiguratorApiOptions = Configuration.GetSection("ApiOptions").Get<ConfiguratorApiOptions>();
 
-            ConfiguratorApiOptions.SetDefaultOptions(httpConfiguration, "OssSoConfiguratorApi", "Access Management System OSS-SO Configurator API");
+            ConfiguratorApiOptions.SetDefaultOptions(httpConfiguration, ApiConstants.Scope, ApiConstants.ApiDisplayName);
             ConfiguratorApiOptions.ValidateOptions();
             services.AddSingleton(ConfiguratorApiOptions);
             services.AddSingleton<ApiOptions>(ConfiguratorApiOptions);

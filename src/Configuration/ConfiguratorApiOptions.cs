@@ -8,7 +8,7 @@ namespace Ixdalin.OSSSO.Configurator.Configuration
     {
         public string ClientId { get; set; } = "OssSoConfigurator";
 
-        public string Scope { get; set; } = "OssSoConfiguratorApi";
+        public string Scope { get; set; } = ApiConstants.Scope;
 
         public bool EnableLocalDevelopment { get; set; }
     }

@@ -1,4 +1,5 @@
 using Ixdalin.Ace.Authorization.Client;
+using Ixdalin.OSSSO.Configurator.Security;
 using IdentityServer4.AccessTokenValidation;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authorization;
@@ -36,7 +37,7 @@ namespace Ixdalin.OSSSO.Configurator.Configuration
                         .RequireAuthenticatedUser()
                         .Build();
 
-                options.AddPolicy("CanUseConfigurator", policy => policy
+                options.AddPolicy(ConfiguratorApiPolicies.CanUseConfigurator, policy => policy
                     .RequireClaim("http://boschsecurity.com/claims/canviewosssoconfigurator", bool.TrueString)
                     .AddAuthenticationSchemes(schemes));
             });

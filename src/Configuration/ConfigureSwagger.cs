@@ -41,7 +41,7 @@ namespace Ixdalin.OSSSO.Configurator.Configuration
                         {
                             AuthorizationUrl = new Uri($"{authority}connect/authorize"),
                             TokenUrl = new Uri($"{authority}connect/token"),
-                            Scopes = new Dictionary<string, string> { { scope, "Access Management System OSS-SO Configurator API" } }
+                            Scopes = new Dictionary<string, string> { { scope, ApiConstants.FullDisplayName } }
                         }
                     }
                 });

@@ -1,5 +1,6 @@
 using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Security;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Swashbuckle.AspNetCore.Annotations;
@@ -16,7 +17,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
     [ApiVersion("1.0")]
     [Route("api/[controller]")]
     [ApiController]
-    [Authorize(Policy = "CanUseConfigurator")]
+    [Authorize(Policy = ConfiguratorApiPolicies.CanUseConfigurator)]
     public class AuthorizationsController : ControllerBase
     {
         private readonly IAuthorizationsAppService _authorizationsAppService;

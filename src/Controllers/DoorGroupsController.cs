@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 
 using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Security;
 
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -19,7 +20,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
     [ApiVersion("1.0")]
     [Route("api/[controller]")]
     [ApiController]
-    [Authorize(Policy = "CanUseConfigurator")]
+    [Authorize(Policy = ConfiguratorApiPolicies.CanUseConfigurator)]
     public class DoorGroupsController : ControllerBase
     {
         private readonly IDoorGroupsAppService _doorGroupsAppService;

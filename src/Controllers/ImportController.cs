@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 
 using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Security;
 
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
@@ -21,7 +22,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
     [ApiVersion("1.0")]
     [Route("api/[controller]")]
     [ApiController]
-    [Authorize(Policy = "CanUseConfigurator")]
+    [Authorize(Policy = ConfiguratorApiPolicies.CanUseConfigurator)]
     public class ImportController : ControllerBase
     {
         private readonly IImportAppService _importAppService;

@@ -2,6 +2,7 @@ using System;
 
 using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Security;
 
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -16,7 +17,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
     [ApiVersion("1.0")]
     [Route("api/[controller]")]
     [ApiController]
-    [Authorize(Policy = "CanUseConfigurator")]
+    [Authorize(Policy = ConfiguratorApiPolicies.CanUseConfigurator)]
     public class SystemInfoController : ControllerBase
     {
         private readonly ISystemInfoAppService _systemInfoAppService;

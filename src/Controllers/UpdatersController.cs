@@ -1,5 +1,6 @@
 using Ixdalin.OSSSO.Configurator.ApplicationServices;
 using Ixdalin.OSSSO.Configurator.Contracts;
+using Ixdalin.OSSSO.Configurator.Security;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -15,7 +16,7 @@ namespace Ixdalin.OSSSO.Configurator.Controllers
     [ApiVersion("1.0")]
     [Route("api/[controller]")]
     [ApiController]
-    [Authorize(Policy = "CanUseConfigurator")]
+    [Authorize(Policy = ConfiguratorApiPolicies.CanUseConfigurator)]
     public class UpdatersController : ControllerBase
     {
         private readonly IUpdatersAppService _updaterAppService;
