@@ -140,9 +140,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
 
             Response<IAuthorizationModifiedResponse> successResponse = await response;
 
-            var result = _mapper.Map<Authorization>(successResponse.Message.Authorization);
-
-            return result;
+            return _mapper.Map<Authorization>(successResponse.Message.Authorization);
         }
 
         private class AuthorizationsRequest : IAuthorizationsRequest

@@ -141,8 +141,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             else
             {
                 var success = await successfulResponse;
-                var doorGroup = _mapper.Map<Contracts.DoorGroup>(success.Message.DoorGroup);
-                return doorGroup;
+                return _mapper.Map<Contracts.DoorGroup>(success.Message.DoorGroup);
             }
 
 

@@ -22,7 +22,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
         }
 
 
-        public async Task<LicenseValues?> GetLicenseValuesAsync(CancellationToken cancellationToken)
+        public async Task<LicenseValues> GetLicenseValuesAsync(CancellationToken cancellationToken)
         {
             var request = new LicenseRequest();
             var responseWithContent = await _licenseRequestClient.GetResponse<IOssSoLicenseResponse>(request, cancellationToken);

@@ -122,9 +122,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             }
 
             var response = await responseTask;
-            var schedule = _mapper.Map<Schedule>(response.Message.Schedule);
-
-            return schedule;
+            return _mapper.Map<Schedule>(response.Message.Schedule);
         }
 
         private class SchedulesRequest : ISchedulesRequest

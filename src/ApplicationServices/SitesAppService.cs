@@ -51,9 +51,8 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             var response = await _getRequestClient.GetResponse<ISitesResponse>(getSitesRequest, cancellationToken);
             var apiSites = response?.Message?.Sites;
 
-            var site = apiSites != null && apiSites.Count > 0 ? _mapper.Map<Site>(apiSites.First())
+            return apiSites != null && apiSites.Count > 0 ? _mapper.Map<Site>(apiSites.First())
                 : throw new KeyNotFoundException($"There is no site for id {id}");
-            return site;
         }
 
         public async Task<Site> AddSiteAsync(Site site, CancellationToken cancellationToken)
@@ -111,8 +110,7 @@ namespace Ixdalin.OSSSO.Configurator.ApplicationServices
             }
 
             var modifiedSiteResponse = await response;
-            var siteResult = _mapper.Map<Site>(modifiedSiteResponse.Message.Site);
-            return siteResult;
+            return _mapper.Map<Site>(modifiedSiteResponse.Message.Site);
         }
 
         private class SitesRequest : ISitesRequest
